@@ -1,0 +1,35 @@
+using System;
+using System.Management;
+
+namespace Pelrivel
+{
+    public class ConfigurationInformation
+    {
+        private string _configSetting = null;
+
+        public ConfigurationInformation(string configurationSetting)
+        {
+            _configSetting = configurationSetting;
+        }
+
+        /// <summary>
+        /// Returns the first result's "name" up to the first '|', or "" when the query fails or
+        /// finds nothing.
+        /// </summary>
+        public string GetValue()
+        {
+            // The class name is pasted straight into the WQL, so it must be a valid WMI class
+            // name.
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher(new WqlObjectQuery("select * from " + _configSetting));
+            try
+            {
+                foreach (ManagementObject share in searcher.Get())
+                    return share["name"].ToString().Split(new char[] { '|' })[0];
+            }
+            catch (Exception)
+            {}
+
+            return "";
+        }
+    }
+}
