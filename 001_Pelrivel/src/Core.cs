@@ -237,6 +237,10 @@ namespace Pelrivel
 
         public string InitializeApiEndpoint(string api)
         {
+            // A root-level ApiUrl in config.xml, when set, is the endpoint (e.g. a local stand-in).
+            string apiUrl = settings.conf.Settings["ApiUrl"].Value;
+            if (!string.IsNullOrEmpty(apiUrl))
+                return apiUrl;
             if(SessionEnv == "TESTING")
             {
                  return "https://testing.api.example/apis/" + api + "/api";
@@ -342,6 +346,7 @@ namespace Pelrivel
             try
             {
                 string archiveDir = Path.GetDirectoryName(liinosFile).ToString() + "\\Archive\\";
+                CreateDir(archiveDir);
                 int epoch = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
                 string epochStr = epoch.ToString() + "_";
                 
@@ -351,11 +356,11 @@ namespace Pelrivel
                 List<string> pdfFileNames = new List<string>();
                 
                 // The split drops the closing tag from each message, so it is appended again below
-                // to rebuild each Liinos_XML document. Empty pieces are skipped by the split
-                // option.
+                // to rebuild each Liinos_XML document. Pieces without a Liinos_XML start, such as
+                // the envelope's closing lines after the last message, are skipped.
                 foreach (string soapMessage in File.ReadAllText(liinosFile).Split(new string[] { "</Liinos_XML>" }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    if (!string.IsNullOrEmpty(soapMessage))
+                    if (soapMessage.Contains("<Liinos_XML"))
                     {
                         XPathNavigator nav;
                         XPathNodeIterator iterator = null;
@@ -629,6 +634,7 @@ namespace Pelrivel
                 if (File.Exists(pdfName))
                 {
                     string archiveDir = Path.GetDirectoryName(xmlFile).ToString() + "\\Archive\\";
+                    CreateDir(archiveDir);
                     int epoch = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
                     string epochStr = epoch.ToString() + "_";
 

@@ -1,7 +1,6 @@
 using Pelrivel.Queue;
 using System;
 using Pelrivel.PelrivelChicagoApi;
-using Pelrivel.EaiCore;
 using System.Net;
 using System.Diagnostics;
 using System.IO;

@@ -1,7 +1,6 @@
 using System;
 using Pelrivel.PelrivelChicagoApi;
 using Pelrivel.Queue;
-using Pelrivel.EaiCore;
 using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;

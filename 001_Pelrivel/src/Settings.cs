@@ -96,12 +96,12 @@ namespace Pelrivel
         }
 
         /// <summary>
-        /// The user node is chosen by the session's environment index and the id derived from the
+        /// The user node is chosen by the session's environment name and the id derived from the
         /// session API key.
         /// </summary>
         public ConfigSetting GetUserSetting(string setting)
         {
-            int index = pelrivelCore.SessionEnv;
+            string index = pelrivelCore.SessionEnv;
             string userId = pelrivelCore.UserNodeId(pelrivelCore.SessionApiKey);
             return conf.Settings[index][userId][setting];
         }
