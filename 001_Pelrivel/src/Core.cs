@@ -591,14 +591,14 @@ namespace Pelrivel
         {
             try
             {
-                var companiesSetting = settings.GetUserSetting("Companies");
+                // Use a fresh Settings() instance — `this.settings` is created inside Core's
+                // static constructor, before Core.Instance is set, so it has no pelrivelCore to
+                // find the user's node with.
+                var s = new Settings();
+                var companiesSetting = s.GetUserSetting("Companies");
                 var uuids = companiesSetting.ChildrenNames(false);
                 if (uuids == null) return;
 
-                // Use a fresh Settings() instance — `this.settings` holds CurrentCompany state
-                // from whichever company the service was last polling, which would make the
-                // getters below overstep.
-                var s = new Settings();
                 foreach (string companyUuid in uuids)
                 {
                     try
