@@ -20,9 +20,9 @@ namespace Pelrivel
         {
             // The class name is pasted straight into the WQL, so it must be a valid WMI class
             // name.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(new WqlObjectQuery("select * from " + _configSetting));
             try
             {
+                ManagementObjectSearcher searcher = new ManagementObjectSearcher(new WqlObjectQuery("select * from " + _configSetting));
                 foreach (ManagementObject share in searcher.Get())
                     return share["name"].ToString().Split(new char[] { '|' })[0];
             }

@@ -19,7 +19,7 @@ namespace PelrivelService
             new ResourceManager("PelrivelService.Localization.resources", Assembly.GetExecutingAssembly());
 
         private Thread[] workerThreads;
-        private ReceiveInvoiceWorker[] arrWorkers;
+        private ReceiveInvoiceWorker[] arrWorkers = new ReceiveInvoiceWorker[0];
         private Core pelrivelCore = Core.Instance;
 
         private readonly System.Timers.Timer ConfigTimer = new System.Timers.Timer();
