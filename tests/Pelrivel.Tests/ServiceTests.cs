@@ -90,10 +90,10 @@ namespace Pelrivel.Tests
             File.WriteAllText(Path.Combine(outDir, "t1.xml"), TestEnv.Finvoice("T-1"));
             File.WriteAllText(Path.Combine(outDir, "t1.pdf"), "%PDF-1.4 t1\n");
 
-            Core.Instance.Service_SendInvoice("finvoicemultiple", TestEnv.Keys(uuid), Path.Combine(outDir, "m1.xml"), "Dispatch Oy");
-            TestEnv.AssertLogged("File m1.xml successfully sent");
             Core.Instance.Service_SendInvoice("teapps", TestEnv.Keys(uuid), Path.Combine(outDir, "t1.xml"), "Dispatch Oy");
             TestEnv.AssertLogged("File t1.zip successfully sent");
+            Core.Instance.Service_SendInvoice("finvoicemultiple", TestEnv.Keys(uuid), Path.Combine(outDir, "m1.xml"), "Dispatch Oy");
+            TestEnv.AssertLogged("File m1.xml successfully sent");
             Core.Instance.Service_SendInvoice("nosuchformat", TestEnv.Keys(uuid), Path.Combine(outDir, "x.xml"), "Dispatch Oy");
             TestEnv.AssertLogged("Please specify a valid sending format for company Dispatch Oy", 1);
 
