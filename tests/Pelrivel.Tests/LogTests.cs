@@ -23,7 +23,7 @@ namespace Pelrivel.Tests
             string text = "Mail test " + Guid.NewGuid();
             try
             {
-                Assert.True(TestEnv.WaitFor(() => { try { new System.Net.Sockets.TcpClient("127.0.0.1", port).Close(); return true; } catch (Exception) { return false; } }, 15));
+                Assert.True(TestEnv.WaitForPort(port));
                 TestEnv.SetRootSetting("SMTP/Server", "127.0.0.1");
                 TestEnv.SetRootSetting("SMTP/Port", port.ToString());
                 TestEnv.SetRootSetting("SMTP/SenderEmail", "connector@example.com");

@@ -41,7 +41,7 @@ namespace Pelrivel.Tests
 
             int port = FreePort();
             standIn = Start("python3", string.Format("\"{0}\" --port {1} --store \"{2}\"", Path.Combine(RepoRoot, "stubs", "operator", "operator_api.py"), port, Store));
-            WaitFor(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } }, 15);
+            WaitForPort(port);
 
             string user = "ID" + ApiKey.Replace("-", "");
             File.WriteAllText(ConfigPath, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Settings>\n" +
@@ -86,6 +86,11 @@ namespace Pelrivel.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        public static bool WaitForPort(int port)
+        {
+            return WaitFor(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } }, 15);
         }
 
         public static bool WaitFor(Func<bool> condition, int seconds = 30)
