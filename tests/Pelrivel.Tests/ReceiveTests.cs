@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Threading;
+using System.Text.RegularExpressions;
 using Pelrivel.PelrivelChicagoApi;
 using Xunit;
 
@@ -154,7 +154,11 @@ namespace Pelrivel.Tests
             var trx = new FinvoiceTrx { filenames = new[] { "s1.xml", "s1.pdf" }, files = new[] { System.Text.Encoding.UTF8.GetBytes(xml), System.Text.Encoding.UTF8.GetBytes("%PDF\nimage\n") } };
             InvoiceStatus status = Core.Instance.m_server.invoice_put_finvoice(TestEnv.Keys(uuid), trx);
             Assert.StartsWith("OK", status.status);
-            Thread.Sleep(2000);
+            // Stored a minute earlier, as Inbound does, so that the window's end, shifted by the
+            // latency of the process's first server_time call, still lies after it.
+            string meta = Path.Combine(TestEnv.Sent(uuid)[0], "meta.json");
+            File.WriteAllText(meta, Regex.Replace(File.ReadAllText(meta), "\"time\": \"(\\d{14})\"", m => "\"time\": \"" +
+                DateTime.ParseExact(m.Groups[1].Value, "yyyyMMddHHmmss", CultureInfo.InvariantCulture).AddMinutes(-1).ToString("yyyyMMddHHmmss") + "\""));
             return Path.GetFileName(TestEnv.Sent(uuid)[0]);
         }
 
