@@ -209,10 +209,9 @@ def sent(keys):
 
 
 def inbound_list(keys, keep):
-    items = [("InboundInvoiceParamsOutC", {"status": "OK", "id": i, "invoice_nr": m["invoice_nr"],
-                                           "company_name": m["company_name"], "company_bid": m["company_bid"]})
-             for i, _, m in inbound(keys) if keep(m)]
-    return ("InboundInvoiceParamsOutC[]", [c for _, c in items] or [{"status": "ERROR: NO INVOICES"}])
+    items = [{"status": "OK", "id": i, "invoice_nr": m["invoice_nr"], "company_name": m["company_name"],
+              "company_bid": m["company_bid"]} for i, _, m in inbound(keys) if keep(m)]
+    return ("InboundInvoiceParamsOutC[]", items or [{"status": "ERROR: NO INVOICES"}])
 
 
 def between(start, end):

@@ -156,10 +156,11 @@ namespace Pelrivel.Tests
             Assert.StartsWith("OK", status.status);
             // Stored a minute earlier, as Inbound does, so that the window's end, shifted by the
             // latency of the process's first server_time call, still lies after it.
-            string meta = Path.Combine(TestEnv.Sent(uuid)[0], "meta.json");
+            string folder = TestEnv.Sent(uuid)[0];
+            string meta = Path.Combine(folder, "meta.json");
             File.WriteAllText(meta, Regex.Replace(File.ReadAllText(meta), "\"time\": \"(\\d{14})\"", m => "\"time\": \"" +
                 DateTime.ParseExact(m.Groups[1].Value, "yyyyMMddHHmmss", CultureInfo.InvariantCulture).AddMinutes(-1).ToString("yyyyMMddHHmmss") + "\""));
-            return Path.GetFileName(TestEnv.Sent(uuid)[0]);
+            return Path.GetFileName(folder);
         }
 
         [Fact]
