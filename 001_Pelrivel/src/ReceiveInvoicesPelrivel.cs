@@ -279,11 +279,14 @@ namespace Pelrivel
                 }
 
                 // Save download settings
-                settings = new Settings(apiKeys.company_uuid);
-                // Settings are reloaded before saving, and the next dated window starts at
-                // timestamp2. This is skipped on a WebException.
-                settings.GetUserCompanySetting("LastRec").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
-                settings.SaveSettings();
+                lock (Settings.SaveLock)
+                {
+                    settings = new Settings(apiKeys.company_uuid);
+                    // Settings are reloaded before saving, and the next dated window starts at
+                    // timestamp2. This is skipped on a WebException.
+                    settings.GetUserCompanySetting("LastRec").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
+                    settings.SaveSettings();
+                }
             }
             catch (WebException ex)
             {

@@ -277,9 +277,12 @@ namespace Pelrivel
                 // Settings are loaded again before saving, so the stored value comes from current
                 // settings rather than the copy read at the start. The next run's window starts at
                 // timestamp2. This is skipped when a WebException occurs.
-                settings = new Settings(apiKeys.company_uuid);
-                settings.GetUserCompanySetting("LastDownloadSent").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
-                settings.SaveSettings();
+                lock (Settings.SaveLock)
+                {
+                    settings = new Settings(apiKeys.company_uuid);
+                    settings.GetUserCompanySetting("LastDownloadSent").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
+                    settings.SaveSettings();
+                }
             }
             catch (WebException ex)
             {

@@ -16,6 +16,10 @@ namespace Pelrivel
     {
         public string CurrentCompany;
         public Xmlconfig conf;  // The configuration file
+
+        // Held while a thread reloads config.xml, changes a value and saves it, so that another
+        // thread's save can't write back the file as it was before that change.
+        public static readonly object SaveLock = new object();
         
         /// <summary>
         /// Tries invariant-culture parsing first, then "d.M.yyyy H.mm.ss" (for example "5.3.2024

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Pelrivel.PelrivelChicagoApi;
 using Xunit;
 
@@ -161,6 +164,23 @@ namespace Pelrivel.Tests
             File.WriteAllText(meta, Regex.Replace(File.ReadAllText(meta), "\"time\": \"(\\d{14})\"", m => "\"time\": \"" +
                 DateTime.ParseExact(m.Groups[1].Value, "yyyyMMddHHmmss", CultureInfo.InvariantCulture).AddMinutes(-1).ToString("yyyyMMddHHmmss") + "\""));
             return Path.GetFileName(folder);
+        }
+
+        [Fact]
+        public void RoundsEndingTogether_KeepEachOthersSavedWindows()
+        {
+            string[] uuids = Enumerable.Range(0, 32).Select(i => TestEnv.NewCompany("ReceiveFormat", "finvoice",
+                "InDir", TestEnv.Folder("in"), "BackupDir", TestEnv.Folder("backup"))).ToArray();
+            List<Thread> rounds = uuids.SelectMany(uuid => new[] { new Thread(() => Receive(uuid)), new Thread(() => Backup(uuid)) }).ToList();
+
+            rounds.ForEach(t => t.Start());
+            rounds.ForEach(t => t.Join());
+
+            foreach (string uuid in uuids)
+            {
+                Assert.NotNull(new Settings(uuid).GetUserCompanyDateTime("LastRec"));
+                Assert.NotNull(new Settings(uuid).GetUserCompanyDateTime("LastDownloadSent"));
+            }
         }
 
         [Fact]
