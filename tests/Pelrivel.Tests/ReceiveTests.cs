@@ -178,8 +178,9 @@ namespace Pelrivel.Tests
 
             foreach (string uuid in uuids)
             {
-                Assert.NotNull(new Settings(uuid).GetUserCompanyDateTime("LastRec"));
-                Assert.NotNull(new Settings(uuid).GetUserCompanyDateTime("LastDownloadSent"));
+                var settings = new Settings(uuid);
+                Assert.NotNull(settings.GetUserCompanyDateTime("LastRec"));
+                Assert.NotNull(settings.GetUserCompanyDateTime("LastDownloadSent"));
             }
         }
 
