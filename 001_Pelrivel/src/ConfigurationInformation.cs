@@ -22,9 +22,11 @@ namespace Pelrivel
             // name.
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(new WqlObjectQuery("select * from " + _configSetting));
-                foreach (ManagementObject share in searcher.Get())
-                    return share["name"].ToString().Split(new char[] { '|' })[0];
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(new WqlObjectQuery("select * from " + _configSetting)))
+                using (ManagementObjectCollection results = searcher.Get())
+                    foreach (ManagementObject share in results)
+                        using (share)
+                            return share["name"].ToString().Split(new char[] { '|' })[0];
             }
             catch (Exception)
             {}

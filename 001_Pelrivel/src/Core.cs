@@ -213,9 +213,10 @@ namespace Pelrivel
         /// <returns>String with diacriticals removed and is usable as a filename</returns>
         public static string RemoveDiacriticals(string txt)
         {
-            // FormKD splits accented letters into a base letter plus combining marks. The ASCII
-            // conversion then replaces each non-ASCII character with "?", so "é" becomes "e?".
-            string normalized = txt.Normalize(NormalizationForm.FormKD);
+            // FormKD splits accented letters into a base letter plus combining marks, which are
+            // dropped, so "é" becomes "e". The ASCII conversion then replaces each other non-ASCII
+            // character with "?".
+            string normalized = Regex.Replace(txt.Normalize(NormalizationForm.FormKD), "\\p{Mn}", "");
             Byte[] bytes = Encoding.Unicode.GetBytes(normalized);
             Byte[] output = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, bytes);
             return System.Text.Encoding.ASCII.GetString(output);
@@ -290,7 +291,9 @@ namespace Pelrivel
             string expression = "/InvoiceDetails/InvoiceNumber";
             // A null XmlResolver stops external entities and DTDs from being fetched while the
             // invoice is parsed.
-            XPathDocument doc = new XPathDocument(new XmlTextReader(invoiceFile) { XmlResolver = null });
+            XPathDocument doc;
+            using (XmlTextReader reader = new XmlTextReader(invoiceFile) { XmlResolver = null })
+                doc = new XPathDocument(reader);
             iterator = doc.CreateNavigator().Select(expression);
 
             List<string> list = new List<string>();
@@ -318,7 +321,9 @@ namespace Pelrivel
             // This relative path is evaluated from the root node, so it likewise matches only when
             // InvoiceDetails is the document element.
             string expression = "InvoiceDetails/InvoiceNumber";
-            XPathDocument doc = new XPathDocument(new XmlTextReader(invoiceFile) { XmlResolver = null });
+            XPathDocument doc;
+            using (XmlTextReader reader = new XmlTextReader(invoiceFile) { XmlResolver = null })
+                doc = new XPathDocument(reader);
             iterator = doc.CreateNavigator().Select(expression);
 
             List<string> list = new List<string>();
@@ -343,6 +348,7 @@ namespace Pelrivel
         /// <returns>Path to created zip file</returns>
         public string ZipLiinos(string liinosFile) //Create ZIP files from LiinosXml XMLs and PDF files
         {
+            ZipOutputStream newFile = null;
             try
             {
                 string archiveDir = Path.GetDirectoryName(liinosFile).ToString() + "\\Archive\\";
@@ -376,9 +382,9 @@ namespace Pelrivel
                         var xpathDoc = new XPathDocument(xmlReader);
                         nav = xpathDoc.CreateNavigator();
 
-                        // initialPdfName is declared outside the loop. If a later message has no
-                        // PID reference, the value from the earlier message stays set and that
-                        // name is added again.
+                        // initialPdfName is declared outside the loop, so it is cleared for each
+                        // message: one without a PID reference adds no initial PDF.
+                        initialPdfName = "";
                         try
                         {
                             // Throws when there is no PID node, because SelectSingleNode returns
@@ -416,10 +422,16 @@ namespace Pelrivel
                     }
                 }
                 
+                // Every referenced file must be there before anything is zipped or moved, so a
+                // missing one leaves the XML in place.
+                foreach (string pdfName in pdfFileNames)
+                    if (!File.Exists(pdfDir + "/" + pdfName))
+                        throw new FileNotFoundException("Referenced file is missing: " + pdfName);
+
                 // This is a fixed temp file name, so every call overwrites the previous
                 // liinos.zip.
                 string zipfile = Path.GetTempPath() + "\\liinos.zip";
-                ZipOutputStream newFile = new ZipOutputStream(File.Create(zipfile)); //Creates new ZIP file
+                newFile = new ZipOutputStream(File.Create(zipfile)); //Creates new ZIP file
                 newFile.SetLevel(3); // 0-9, 9 being the highest level of compression
                 
                 if (liinosFile != "")
@@ -471,11 +483,23 @@ namespace Pelrivel
             {
                 Logger log = new Logger(settings);
                 log.AppendToLog(String.Format(strings.GetString("{0} ZIP creation failed: "), "LiinosXml") + ex.Message.ToString() + ex.StackTrace.ToString(), EventLogEntryType.Error);
+                CloseZip(newFile);
 
                 // On any failure the XML and PDFs that were already moved stay in Archive. The
                 // null return tells the caller that the package failed.
                 return null;
             }
+        }
+
+        // Closes a ZIP left open by a failure, so its file is not held for the next package
+        private static void CloseZip(ZipOutputStream zip)
+        {
+            try
+            {
+                if (zip != null)
+                    zip.Close();
+            }
+            catch (Exception) { }
         }
 
         // Throws if the referenced file name does not resolve to a location inside baseDir
@@ -626,6 +650,7 @@ namespace Pelrivel
         /// <returns>Path to ZIP package</returns>
         public string ZipGeneric(string xmlFile, string sendFormat) //Create ZIP files from all UNIFI and PDF files
         {
+            ZipOutputStream newFile = null;
             try
             {
                 // The PDF must have the same base name as the XML and sit in the same folder.
@@ -641,7 +666,7 @@ namespace Pelrivel
                     //the new zip // same as old file name if applicable
                     string zipfile = Path.GetTempPath() + "\\" + Path.GetFileNameWithoutExtension(xmlFile) + ".zip";
 
-                    ZipOutputStream newFile = new ZipOutputStream(File.Create(zipfile)); // Creates new ZIP file
+                    newFile = new ZipOutputStream(File.Create(zipfile)); // Creates new ZIP file
                     newFile.SetLevel(3); // 0-9, 9 being the highest level of compression
 
                     if (xmlFile != "")
@@ -696,6 +721,7 @@ namespace Pelrivel
             {
                 Logger log = new Logger(settings);
                 log.AppendToLog(String.Format(strings.GetString("{0} ZIP creation failed: "), sendFormat) + ex.Message.ToString() + ex.StackTrace.ToString(), EventLogEntryType.Error);
+                CloseZip(newFile);
                 return null;
             }
         }

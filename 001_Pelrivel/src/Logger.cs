@@ -174,7 +174,9 @@ namespace Pelrivel
                 Constants.VERSION, Environment.NewLine, DateTime.Now, logtext);
             var mail = new System.Net.Mail.MailMessage(smtp["SenderEmail"].Value, smtp["RecipientEmail"].Value, "Pelrivel Connector error message", body);
             mail.BodyEncoding = System.Text.Encoding.UTF8;
-            SMTPServer.Send(mail);
+            using (SMTPServer)
+            using (mail)
+                SMTPServer.Send(mail);
         }
 
     }

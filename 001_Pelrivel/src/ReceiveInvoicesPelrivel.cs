@@ -63,12 +63,9 @@ namespace Pelrivel
 
             if (writeFile)
             {
-                // Append mode adds to an existing file, so the chosen name is expected to be new.
-                FileStream fs = new FileStream(filename, FileMode.Append, FileAccess.Write);
-                BinaryWriter w = new BinaryWriter(fs);
-                w.Write(attachment.file);
-                fs.Close();
-                w.Close();
+                // An existing file of the chosen name is replaced: only the id-suffixed name can
+                // already exist, from an earlier run over the same invoice.
+                File.WriteAllBytes(filename, attachment.file);
             }
 
             return writeFile;
@@ -77,7 +74,7 @@ namespace Pelrivel
         public void GetInvoices(object sender, EventArgs e)
         {
             // Event handler for one receive cycle. It sets the log language and raises the
-            // running-thread counter, which is lowered at the end.
+            // running-thread counter, which is lowered at the end, also after an exception.
             Settings settings = new Settings(apiKeys.company_uuid);
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(settings.conf.Settings["Language"].Value);
             pelrivelCore.IncrementThreadsRunning();
@@ -114,9 +111,9 @@ namespace Pelrivel
 
                 int errors = 0;
                 List<string> markdedSeenIds = new List<string>();
-                // The first entry's status decides the outcome of the whole call. "ERROR: NO
-                // INVOICES" means an empty result, and any other non-OK first status is logged as
-                // a failure.
+                // The first entry's status decides the outcome of the whole call. An empty list or
+                // "ERROR: NO INVOICES" means an empty result, and any other non-OK first status is
+                // logged as a failure.
                 if (receivedInvoices.Length != 0 && receivedInvoices[0].status == "OK")
                 {
                     logger.AppendToLog(receivedInvoices.Length + strings.GetString(" new invoices to download..."));
@@ -135,9 +132,9 @@ namespace Pelrivel
 
                             if (invoice.status.Equals("OK"))
                             {
-                                // Stays true unless writing the attachments throws. Only then is
-                                // the invoice left out of mark_as_seen, so it is offered again on
-                                // the next unseen-only run.
+                                // Stays true unless the attachments could not be written. Only
+                                // then is the invoice left out of mark_as_seen, so it is offered
+                                // again on the next unseen-only run, and counted as an error.
                                 bool IsFileSaved = true;
                                 try
                                 {
@@ -199,7 +196,9 @@ namespace Pelrivel
 
                                                                 if (pelrivelCore.StrToBool(settings.GetUserCompanySetting("ConsistentFileNames").Value))
                                                                 {
-                                                                    outfile = receiveDir + invoice.invoice_nr.ToString().Replace("/", "").Replace("\\", "") + extension;
+                                                                    // Pages after the first get their number, e.g. "123_2.tif".
+                                                                    int page = Array.IndexOf(images, image) + 1;
+                                                                    outfile = receiveDir + invoice.invoice_nr.ToString().Replace("/", "").Replace("\\", "") + (page > 1 ? "_" + page : "") + extension;
                                                                 }
 
                                                                 WriteUniqueFile(outfile, image, extension, invoice, writeFile);
@@ -233,19 +232,25 @@ namespace Pelrivel
                                                 logger.AppendToLog(string.Format(strings.GetString("Error retrieving files in {0}: {1}"), invoice.invoice_nr, ex.StackTrace), EventLogEntryType.Error, invoice.invoice_nr, (short)2);
                                             }
                                         }
+                                        else
+                                            IsFileSaved = false;
                                     }
                                 }
                                 catch (Exception ex)
                                 {
+                                    IsFileSaved = false;
                                     logger.AppendToLog(string.Format(strings.GetString("Error retrieving files in {0}: {1}"), invoice.invoice_nr, ex.StackTrace), EventLogEntryType.Error, invoice.invoice_nr, (short)2);
                                 }
 
                                 if (IsFileSaved)
                                     markdedSeenIds.Add(receivedInvoices[i].id);
+                                else
+                                    errors += 1;
                                 logger.AppendToLog(string.Format(strings.GetString("Invoice {0} received"), invoice.invoice_nr.ToString()), EventLogEntryType.Information, invoice.invoice_nr, (short)2);
                             }
                             else
                             {
+                                errors += 1;
                                 logger.AppendToLog(string.Format(strings.GetString("Invoice {0} failed to retrieve: {1}"), receivedInvoices[i].invoice_nr.ToString(), invoice.status), EventLogEntryType.Error, receivedInvoices[i].invoice_nr, (short)2);
                             }
                         }
@@ -260,12 +265,13 @@ namespace Pelrivel
                         logger.AppendToLog(strings.GetString("All invoices downloaded"));
                     }
                 }
-                else if (receivedInvoices[0].status.Equals("ERROR: NO INVOICES"))
+                else if (receivedInvoices.Length == 0 || receivedInvoices[0].status.Equals("ERROR: NO INVOICES"))
                 {
                     logger.AppendToLog(strings.GetString("No new invoices found"));
                 }
                 else
                 {
+                    errors += 1;
                     logger.AppendToLog(string.Format("{0}{1}", strings.GetString("Exception: "), receivedInvoices[0].status), EventLogEntryType.Error);
                 }
 
@@ -279,16 +285,18 @@ namespace Pelrivel
                 }
 
                 // Save download settings
-                lock (Settings.SaveLock)
-                {
-                    settings = new Settings(apiKeys.company_uuid);
-                    // Settings are reloaded before saving, and the next dated window starts at
-                    // timestamp2. This is skipped on a WebException.
-                    settings.GetUserCompanySetting("LastRec").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
-                    settings.SaveSettings();
-                }
+                if (errors == 0)
+                    lock (Settings.SaveLock)
+                    {
+                        settings = new Settings(apiKeys.company_uuid);
+                        // Settings are reloaded before saving, and the next dated window starts at
+                        // timestamp2. This is skipped after an error or exception, so the next round
+                        // lists the same window again.
+                        settings.GetUserCompanySetting("LastRec").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
+                        settings.SaveSettings();
+                    }
             }
-            catch (WebException ex)
+            catch (Exception ex)
             {
                 logger.AppendToLog(strings.GetString("Exception: ") + ex.Message, EventLogEntryType.Error);
             }

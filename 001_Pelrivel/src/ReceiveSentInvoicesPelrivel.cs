@@ -66,13 +66,9 @@ namespace Pelrivel
 
             if (writeFile)
             {
-                // FileMode.Append adds to an existing file rather than replacing it, so the chosen
-                // name is expected not to exist yet.
-                FileStream fs = new FileStream(filename, FileMode.Append, FileAccess.Write);
-                BinaryWriter w = new BinaryWriter(fs);
-                w.Write(newFileBytes);
-                fs.Close();
-                w.Close();
+                // An existing file of the chosen name is replaced: only the id-suffixed name can
+                // already exist, from an earlier run over the same invoice.
+                File.WriteAllBytes(filename, newFileBytes);
             }
 
             return writeFile;
@@ -80,7 +76,7 @@ namespace Pelrivel
 
         /// <summary>
         /// Event handler run per download cycle. The running-thread counter is raised at the start
-        /// and lowered only at the end, so an exception other than WebException leaves it raised.
+        /// and lowered at the end, also after an exception.
         /// </summary>
         public void GetInvoices(object sender, EventArgs e)
         {
@@ -185,7 +181,9 @@ namespace Pelrivel
 
                                                                 if (pelrivelCore.StrToBool(settings.GetUserCompanySetting("ConsistentFileNames").Value))
                                                                 {
-                                                                    outFile = receiveDir + invoice.invoice_nr.ToString().Replace("/", "").Replace("\\", "") + extension;
+                                                                    // Pages after the first get their number, e.g. "123_2.tif".
+                                                                    int page = Array.IndexOf(images, image) + 1;
+                                                                    outFile = receiveDir + invoice.invoice_nr.ToString().Replace("/", "").Replace("\\", "") + (page > 1 ? "_" + page : "") + extension;
                                                                 }
 
                                                                 WriteUniqueFile(outFile, image, extension, invoice, writeFile, image.file);
@@ -240,26 +238,31 @@ namespace Pelrivel
                                             }
                                             catch (Exception ex)
                                             {
+                                                errors += 1;
                                                 logger.AppendToLog(string.Format(strings.GetString("Error retrieving files in {0}: {1}"), invoice.invoice_nr, ex.StackTrace), EventLogEntryType.Error, invoice.invoice_nr, (short)2);
                                             }
                                         }
+                                        else
+                                            errors += 1;
                                     }
                                 }
                                 catch (Exception ex)
                                 {
+                                    errors += 1;
                                     logger.AppendToLog(string.Format(strings.GetString("Error retrieving files in {0}: {1}"), invoice.invoice_nr, ex.StackTrace), EventLogEntryType.Error, invoice.invoice_nr, (short)2);
                                 }
                                 logger.AppendToLog(string.Format(strings.GetString("Invoice {0} received"), invoice.invoice_nr.ToString()), EventLogEntryType.Information, invoice.invoice_nr, (short)2);
                             }
                             else
                             {
+                                errors += 1;
                                 logger.AppendToLog(string.Format(strings.GetString("Invoice {0} failed to retrieve: {1}"), sentInvoices[i].invoice_nr.ToString(), invoice.status), EventLogEntryType.Error, sentInvoices[i].invoice_nr, (short)2);
                             }
                         }
                     }
 
-                    // Only list entries with a bad status count here. Failures to fetch or write
-                    // an invoice do not lower the downloaded count.
+                    // List entries with a bad status and invoices that could not be fetched or
+                    // written count here.
                     if (errors != 0)
                     {
                         logger.AppendToLog(string.Format(strings.GetString("{0} invoice(s) downloaded, error(s) on {1}"), sentInvoices.Length - errors, errors));
@@ -276,15 +279,17 @@ namespace Pelrivel
                 
                 // Settings are loaded again before saving, so the stored value comes from current
                 // settings rather than the copy read at the start. The next run's window starts at
-                // timestamp2. This is skipped when a WebException occurs.
-                lock (Settings.SaveLock)
-                {
-                    settings = new Settings(apiKeys.company_uuid);
-                    settings.GetUserCompanySetting("LastDownloadSent").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
-                    settings.SaveSettings();
-                }
+                // timestamp2. This is skipped after an error or exception, so the next run lists
+                // the same window again.
+                if (errors == 0)
+                    lock (Settings.SaveLock)
+                    {
+                        settings = new Settings(apiKeys.company_uuid);
+                        settings.GetUserCompanySetting("LastDownloadSent").Value = timestamp2.ToString(CultureInfo.InvariantCulture);
+                        settings.SaveSettings();
+                    }
             }
-            catch (WebException ex)
+            catch (Exception ex)
             {
                 logger.AppendToLog(strings.GetString("Exception: ") + ex.Message, EventLogEntryType.Error);
             }

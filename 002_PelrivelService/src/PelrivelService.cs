@@ -85,6 +85,7 @@ namespace PelrivelService
                     else
                     {
                         Stop();
+                        return;
                     }
                 }
 
@@ -141,8 +142,9 @@ namespace PelrivelService
                 watcher.Created +=
                     (s, e) => FileSystemWatcherCreated(e.FullPath, apiKeys, format, companyName);
 
+                // The failed watcher is dropped, so only the one that replaces it raises events.
                 watcher.Error +=
-                    (s, e) => WatcherOnError(e, dir, filter, apiKeys, format, companyName);
+                    (s, e) => { aFileWatcherInstance.Remove(watcher); watcher.Dispose(); WatcherOnError(e, dir, filter, apiKeys, format, companyName); };
 
                 watcher.InternalBufferSize = 0xF000;
                 watcher.EnableRaisingEvents = true;

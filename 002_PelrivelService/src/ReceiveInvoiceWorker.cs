@@ -150,7 +150,7 @@ namespace PelrivelService
 
                             do
                             {
-                            } while (!t.IsAlive); // wait until it's moving
+                            } while ((t.ThreadState & System.Threading.ThreadState.Unstarted) != 0); // wait until it's moving
                             t.Join(); // wait until it's finish
                         }
                         catch (Exception ex)
@@ -239,7 +239,7 @@ namespace PelrivelService
 
                                 do
                                 {
-                                } while (!t.IsAlive); // wait until it's moving
+                                } while ((t.ThreadState & System.Threading.ThreadState.Unstarted) != 0); // wait until it's moving
                                 t.Join(); // wait until it's finish
 
                             

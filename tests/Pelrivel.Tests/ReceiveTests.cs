@@ -30,6 +30,19 @@ namespace Pelrivel.Tests
             TestEnv.Call(new global::PelrivelService.ReceiveInvoiceWorker(Core.Instance, uuid), "BackupInvoicesForCompany", uuid);
         }
 
+        /// <summary>Sets a company's saved window start an hour back, so the next round lists again.</summary>
+        private static void Rewind(string uuid, string setting)
+        {
+            var s = new Settings(uuid);
+            s.GetUserCompanySetting(setting).Value = DateTime.Now.AddHours(-1).ToString(CultureInfo.InvariantCulture);
+            s.SaveSettings();
+        }
+
+        private static int ThreadsRunning()
+        {
+            return (int)typeof(Core).GetField("_threadsRunning", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Core.Instance);
+        }
+
         private static string Prefix(string uuid)
         {
             return "[" + uuid.Substring(0, 8) + "] ";
@@ -140,6 +153,60 @@ namespace Pelrivel.Tests
             Assert.Equal("an older file", File.ReadAllText(Path.Combine(inDir, "12345678_D-1", "D.pdf")));
             Assert.Equal("%PDF-1.4 the new image\n", File.ReadAllText(Path.Combine(inDir, "12345678_D-1", "D_D-1.pdf")));
             TestEnv.AssertLogged("renamed to", 1);
+
+            // Rounds that list the invoice again fall back to the id-suffixed name and rewrite it whole.
+            for (int round = 0; round < 2; round++)
+            {
+                Rewind(uuid, "LastRec");
+                Receive(uuid);
+            }
+            Assert.Equal("%PDF-1.4 the new image\n", File.ReadAllText(Path.Combine(inDir, "12345678_D-1", "D_D-1_D.pdf")));
+        }
+
+        [Fact]
+        public void Receive_InvoiceThatCouldNotBeSaved_IsOfferedAgainNextRound()
+        {
+            string inDir = TestEnv.Folder("in");
+            string dated = TestEnv.NewCompany("ReceiveFormat", "finvoice", "InDir", inDir);
+            string unseen = TestEnv.NewCompany("ReceiveFormat", "finvoice", "InDir", inDir, "DownloadUnSeenOnly", "true");
+            TestEnv.Inbound(dated, "K", "K-1");
+            TestEnv.Inbound(unseen, "U", "K-2");
+            // A file where the invoice's folder goes stops the folder from being made.
+            File.WriteAllText(Path.Combine(inDir, "12345678_K-1"), "");
+            File.WriteAllText(Path.Combine(inDir, "12345678_K-2"), "");
+
+            Receive(dated);
+            Receive(unseen);
+            File.Delete(Path.Combine(inDir, "12345678_K-1"));
+            File.Delete(Path.Combine(inDir, "12345678_K-2"));
+            Receive(dated);
+            Receive(unseen);
+
+            Assert.True(File.Exists(Path.Combine(inDir, "12345678_K-1", "K.xml")));
+            Assert.True(File.Exists(Path.Combine(inDir, "12345678_K-2", "U.xml")));
+        }
+
+        [Fact]
+        public void Rounds_OnAnEmptyListOrAServerFault_EndAndKeepTheirWindow()
+        {
+            string uuid = TestEnv.NewCompany("ReceiveFormat", "finvoice", "InDir", TestEnv.Folder("in"), "BackupDir", TestEnv.Folder("backup"));
+            int running = ThreadsRunning();
+
+            TestEnv.Answering(200, "<tns:{0}Response><return xsi:type=\"SOAP-ENC:Array\" SOAP-ENC:arrayType=\"tns:InboundInvoiceParamsOutC[0]\"/></tns:{0}Response>", () => Receive(uuid));
+            TestEnv.AssertLogged(Prefix(uuid) + "No new invoices found", 1);
+            DateTime? lastRec = new Settings(uuid).GetUserCompanyDateTime("LastRec");
+            Assert.NotNull(lastRec);
+
+            TestEnv.Answering(500, "<SOAP-ENV:Fault><faultcode>SOAP-ENV:Server</faultcode><faultstring>Service unavailable</faultstring></SOAP-ENV:Fault>", () =>
+            {
+                Receive(uuid);
+                Backup(uuid);
+            });
+            Assert.Equal(2, Regex.Matches(TestEnv.Log(), Regex.Escape(Prefix(uuid) + "Exception: Service unavailable")).Count);
+            Assert.Equal(running, ThreadsRunning());
+            var settings = new Settings(uuid);
+            Assert.Equal(lastRec, settings.GetUserCompanyDateTime("LastRec"));
+            Assert.Null(settings.GetUserCompanyDateTime("LastDownloadSent"));
         }
 
         [Fact]
@@ -152,9 +219,10 @@ namespace Pelrivel.Tests
             TestEnv.AssertLogged(Prefix(uuid) + "Company " + uuid.Substring(0, 8) + " is configured for auto-receive but 'IN directory' does not exist.", 1);
         }
 
-        private static string SendForBackup(string uuid, string xml)
+        private static string SendForBackup(string uuid, string xml, params string[] morePages)
         {
-            var trx = new FinvoiceTrx { filenames = new[] { "s1.xml", "s1.pdf" }, files = new[] { System.Text.Encoding.UTF8.GetBytes(xml), System.Text.Encoding.UTF8.GetBytes("%PDF\nimage\n") } };
+            string[] pages = new[] { "%PDF\nimage\n" }.Concat(morePages).ToArray();
+            var trx = new FinvoiceTrx { filenames = new[] { "s1.xml" }.Concat(pages.Select((page, i) => "s" + (i + 1) + ".pdf")).ToArray(), files = new[] { xml }.Concat(pages).Select(System.Text.Encoding.UTF8.GetBytes).ToArray() };
             InvoiceStatus status = Core.Instance.m_server.invoice_put_finvoice(TestEnv.Keys(uuid), trx);
             Assert.StartsWith("OK", status.status);
             // Stored a minute earlier, as Inbound does, so that the window's end, shifted by the
@@ -199,6 +267,27 @@ namespace Pelrivel.Tests
 
             Backup(uuid);
             TestEnv.AssertLogged(Prefix(uuid) + "No sent invoices found", 1);
+        }
+
+        [Fact]
+        public void Backup_ConsistentFileNames_KeepEveryTiffPage_AndRepeatedRoundsLeaveRenamedFilesWhole()
+        {
+            string backupDir = TestEnv.Folder("backup");
+            string uuid = TestEnv.NewCompany("ReceiveFormat", "finvoice", "BackupDir", backupDir, "ConsistentFileNames", "true", "InvoiceImagesAsTiff", "true");
+            string id = SendForBackup(uuid, TestEnv.Finvoice("B-3"), "%PDF\npage2\n");
+            Directory.CreateDirectory(Path.Combine(backupDir, id));
+            File.WriteAllText(Path.Combine(backupDir, id, "B-3.xml"), "an older file");
+
+            for (int round = 0; round < 3; round++)
+            {
+                Rewind(uuid, "LastDownloadSent");
+                Backup(uuid);
+            }
+
+            Assert.Equal("%PDF\nimage\n", File.ReadAllText(Path.Combine(backupDir, id, "B-3.pdf")));
+            Assert.Equal("%PDF\npage2\n", File.ReadAllText(Path.Combine(backupDir, id, "B-3_2.pdf")));
+            Assert.Equal(TestEnv.Finvoice("B-3"), File.ReadAllText(Path.Combine(backupDir, id, "B-3_B-3.xml")));
+            Assert.Equal(TestEnv.Finvoice("B-3"), File.ReadAllText(Path.Combine(backupDir, id, "B-3_B-3_" + id + ".xml")));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
 using Xunit.Abstractions;
@@ -71,14 +72,17 @@ namespace Pelrivel.Tests
         }
 
         [Fact]
-        public void Send_FileCreatedInOutDir_IsSentWithItsPdfAndArchived()
+        public void Send_FileCreatedInOutDir_IsSentOnceWithItsPdfAndArchived_AlsoAfterAWatcherError()
         {
+            var watchers = (System.Collections.ArrayList)typeof(global::PelrivelService.PelrivelService).GetField("aFileWatcherInstance", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(running.Service);
+            TestEnv.Call(watchers[watchers.Count - 1], "OnError", new ErrorEventArgs(new InternalBufferOverflowException()));
             File.WriteAllText(Path.Combine(TestEnv.WatchedOut, "w1.pdf"), "%PDF-1.4 w1\n");
             File.WriteAllText(Path.Combine(TestEnv.WatchedOut, "w1.xml"), TestEnv.Finvoice("W-1"));
 
             TestEnv.AssertLogged("[Watched Oy] File w1.xml successfully sent, invoice(s) created");
             Assert.Equal(new[] { "w1.pdf", "w1.xml" }, Archived(TestEnv.WatchedOut));
             Assert.Equal(new[] { "w1.pdf", "w1.xml" }, SentFiles(TestEnv.WatchedUuid));
+            Assert.Single(Regex.Matches(TestEnv.Log(), Regex.Escape("Found file " + Path.Combine(TestEnv.WatchedOut, "w1.xml"))));
         }
 
         [Fact]
@@ -102,22 +106,24 @@ namespace Pelrivel.Tests
         }
 
         [Fact]
-        public void Send_Liinos_ZipsTheReferencedPdfs_AndRefusesOneOutsideTheFolder()
+        public void Send_Liinos_ZipsTheReferencedPdfs_AndRefusesOneOutsideTheFolderOrMissing()
         {
             string outDir = TestEnv.Folder("liinos");
             string uuid = TestEnv.NewCompany("OutDir", outDir);
             string liinos = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\">\n<SOAP-ENV:Body>\n" +
                 "<Liinos_XML><Data><Header Type=\"\"><InvoiceNumber>L-1</InvoiceNumber><References>" +
                 "<Reference Type=\"PID\"><Ref>{0}</Ref></Reference><Reference Type=\"DID\"><Ref>b.pdf</Ref></Reference>" +
-                "</References></Header></Data></Liinos_XML>\n</SOAP-ENV:Body>\n</SOAP-ENV:Envelope>\n";
+                "</References></Header></Data></Liinos_XML>\n<Liinos_XML><Data><Header Type=\"\"><InvoiceNumber>L-2</InvoiceNumber><References>" +
+                "<Reference Type=\"DID\"><Ref>c.pdf</Ref></Reference></References></Header></Data></Liinos_XML>\n</SOAP-ENV:Body>\n</SOAP-ENV:Envelope>\n";
             File.WriteAllText(Path.Combine(outDir, "a.pdf"), "%PDF-1.4 a\n");
             File.WriteAllText(Path.Combine(outDir, "b.pdf"), "%PDF-1.4 b\n");
+            File.WriteAllText(Path.Combine(outDir, "c.pdf"), "%PDF-1.4 c\n");
             File.WriteAllText(Path.Combine(outDir, "l1.xml"), string.Format(liinos, "a.pdf"));
 
             Core.Instance.Service_SendInvoice("liinos", TestEnv.Keys(uuid), Path.Combine(outDir, "l1.xml"), "Liinos Oy");
             TestEnv.AssertLogged("File liinos.zip successfully sent");
-            Assert.Equal(new[] { "a.pdf", "b.pdf", "l1.xml" }, SentFiles(uuid));
-            Assert.Equal(new[] { "a.pdf", "b.pdf", "l1.xml", "liinos.zip" }, Archived(outDir));
+            Assert.Equal(new[] { "a.pdf", "b.pdf", "c.pdf", "l1.xml" }, SentFiles(uuid));
+            Assert.Equal(new[] { "a.pdf", "b.pdf", "c.pdf", "l1.xml", "liinos.zip" }, Archived(outDir));
 
             File.WriteAllText(Path.Combine(TestEnv.Root, "outside.pdf"), "%PDF-1.4 outside\n");
             File.WriteAllText(Path.Combine(outDir, "b.pdf"), "%PDF-1.4 b\n");
@@ -126,6 +132,10 @@ namespace Pelrivel.Tests
             TestEnv.AssertLogged("Error creating ZIP file for liinos, files missing?", 1);
             Assert.True(File.Exists(Path.Combine(outDir, "l2.xml")));
             Assert.True(File.Exists(Path.Combine(TestEnv.Root, "outside.pdf")));
+
+            File.WriteAllText(Path.Combine(outDir, "l3.xml"), string.Format(liinos, "missing.pdf"));
+            Core.Instance.Service_SendInvoice("liinos", TestEnv.Keys(uuid), Path.Combine(outDir, "l3.xml"), "Liinos Oy");
+            Assert.True(File.Exists(Path.Combine(outDir, "l3.xml")));
             Assert.Single(TestEnv.Sent(uuid));
         }
 

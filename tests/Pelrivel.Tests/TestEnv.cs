@@ -193,6 +193,47 @@ namespace Pelrivel.Tests
             return Directory.Exists(dir) ? Directory.GetDirectories(dir) : new string[0];
         }
 
+        /// <summary>Runs a round with the client pointed at a local server that answers every call
+        /// with the HTTP status and SOAP body given, where {0} stands for the method's name.</summary>
+        public static void Answering(int status, string body, Action round)
+        {
+            Core.Instance.ToServerTime(DateTime.Now);
+            string url = "http://127.0.0.1:" + FreePort() + "/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        byte[] data = Encoding.UTF8.GetBytes("<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" " +
+                            "xmlns:SOAP-ENC=\"http://schemas.xmlsoap.org/soap/encoding/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
+                            "xmlns:tns=\"https://secure.pelrivel.com/\"><SOAP-ENV:Body SOAP-ENV:encodingStyle=\"http://schemas.xmlsoap.org/soap/encoding/\">" +
+                            string.Format(body, context.Request.Headers["SOAPAction"].Trim('"').Split('/').Last()) + "</SOAP-ENV:Body></SOAP-ENV:Envelope>");
+                        context.Response.StatusCode = status;
+                        context.Response.ContentType = "text/xml; charset=utf-8";
+                        context.Response.OutputStream.Write(data, 0, data.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            string apiUrl = Core.Instance.m_server.Url;
+            Core.Instance.m_server.Url = url;
+            try
+            {
+                round();
+            }
+            finally
+            {
+                Core.Instance.m_server.Url = apiUrl;
+                listener.Close();
+            }
+        }
+
         public static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
